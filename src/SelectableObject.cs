@@ -54,10 +54,11 @@ public class SelectableObject : MonoBehaviour
             }
         }
 
+        // Each trigger press is a selection; holding the gaze selects once until the gaze enters again.
         bool tapped = type == SelectableType.TAP_INTERACTABLE && Input.GetMouseButtonDown(0);
-        bool timed = type == SelectableType.TIME_INTERACTABLE && Time.time - timer >= selectTime;
+        bool timed = type == SelectableType.TIME_INTERACTABLE && !selected && Time.time - timer >= selectTime;
 
-        if (gazed && !selected && (tapped || timed))
+        if (gazed && (tapped || timed))
         {
             selected = true;
             onSelect.Invoke();
