@@ -178,7 +178,7 @@ public class Arcade
         string counter = objects["CounterPanel"].activeSelf ? " counter=" + game.counter.text : "";
         return $"t={Time.time:0.00} {game.currentState} points={game.pointsText.text} errors={game.errors}{counter}"
             + $" shown={string.Join(",", canvases.Where(c => objects[c].activeSelf))}"
-            + $" moles={string.Join(",", moles.Select(m => m.currentState))} cups={string.Join(",", cups.Select(c => c.state))}"
+            + $" moles={string.Join(",", moles.Select(m => m.currentState + (m.dizzy.activeSelf ? "(dizzy)" : "")))} cups={string.Join(",", cups.Select(c => c.state))}"
             + $" ball={cups.First(c => c.hasTheBall).gameObject.name}";
     }
 }

@@ -56,8 +56,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public string tag => gameObject.tag;
-
         public bool CompareTag(string value)
         {
             return gameObject.tag == value;

@@ -72,8 +72,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
-
         // Editor drawing.
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
         {
