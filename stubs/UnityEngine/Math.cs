@@ -53,14 +53,15 @@ namespace UnityEngine
             }
 
             Vector3 from = a / lengthA;
-            Vector3 axis = Cross(from, b / lengthB);
+            Vector3 to = b / lengthB;
+            Vector3 axis = Cross(from, to);
             if (axis.magnitude < 1e-5f)
             {
                 // Parallel or opposite: any axis square to the direction turns it.
                 axis = Cross(from, Math.Abs(from.x) < 0.9f ? right : up);
             }
 
-            float angle = (float)(Math.Acos(Math.Clamp(Dot(from, b / lengthB), -1f, 1f)) * 180 / Math.PI);
+            float angle = (float)(Math.Acos(Math.Clamp(Dot(from, to), -1f, 1f)) * 180 / Math.PI);
             return Quaternion.AngleAxis(angle * t, axis) * from * (lengthA + (lengthB - lengthA) * t);
         }
     }
