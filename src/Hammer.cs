@@ -103,7 +103,7 @@ public class Hammer : MonoBehaviour
         target = point;
         // The hammer head faces the hit point, and the extra 90 degree turn about X tilts it to
         // strike down.
-        targetRot = Quaternion.LookRotation(point + normal);
+        targetRot = Quaternion.LookRotation(point - transform.position);
         targetRot *= Quaternion.AngleAxis(90f, Vector3.right);
 
         cam = transform.parent;

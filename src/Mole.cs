@@ -120,12 +120,12 @@ public class Mole : MonoBehaviour
     public void Stop()
     {
         start = false;
-        // An ACTIVE mole is left to finish its stay; with start false it then goes down and
-        // sleeps.
-        if (currentState != MoleState.ACTIVE)
+        // A mole that is up or moving is left to finish; with start false it then goes down and
+        // sleeps. A hidden one sleeps where it is.
+        if (currentState == MoleState.IDLE)
         {
             timer = Time.time;
-            currentState = MoleState.MOVING_OUT;
+            currentState = MoleState.SLEEP;
         }
     }
 

@@ -77,8 +77,14 @@ public class GameTests
         StartGame();
         Mole mole = RaisedMole();
         arcade.Look(mole.gameObject.name);
+        Transform hammer = Hammer.instance.transform;
+        Vector3 aim = (mole.transform.position - hammer.position).normalized;
         arcade.Click();
-        arcade.Wait(0.4f);
+        arcade.Wait(0.15f);
+
+        // Mid-swing the hammer's head, its local up, has turned toward the mole.
+        Assert.True(Vector3.Dot(hammer.rotation * Vector3.up, aim) > 0.95f);
+        arcade.Wait(0.25f);
 
         Assert.Equal("01", Game.pointsText.text);
         Assert.True(mole.dizzy.activeSelf);
@@ -284,7 +290,12 @@ public class GameTests
     {
         StartGame();
         Mole mole = RaisedMole();
+        Mole[] hidden = arcade.moles.Where(m => m.currentState == MoleState.IDLE).ToArray();
         MoleManager.instance.Stop();
+        arcade.Wait(Arcade.FrameTime);
+        Assert.NotEmpty(hidden);
+        Assert.All(hidden, m => Assert.Equal(0.7f, m.transform.position.y, 4));
+
         arcade.Wait(1);
         Assert.Equal(MoleState.ACTIVE, mole.currentState);
 
