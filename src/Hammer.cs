@@ -66,7 +66,7 @@ public class Hammer : MonoBehaviour
                 Debug.DrawLine(ray.origin, hit.point, Color.cyan, 5);
                 Debug.DrawLine(hit.point, hit.point + hit.normal, Color.magenta, 5);
 
-                Hit(hit.point, hit.normal);
+                Hit(hit.point);
             }
         }
 
@@ -98,7 +98,7 @@ public class Hammer : MonoBehaviour
         }
     }
 
-    public void Hit(Vector3 point, Vector3 normal)
+    public void Hit(Vector3 point)
     {
         target = point;
         // The hammer head faces the hit point, and the extra 90 degree turn about X tilts it to

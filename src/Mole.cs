@@ -124,7 +124,6 @@ public class Mole : MonoBehaviour
         // sleeps. A hidden one sleeps where it is.
         if (currentState == MoleState.IDLE)
         {
-            timer = Time.time;
             currentState = MoleState.SLEEP;
         }
     }
